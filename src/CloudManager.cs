@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CloudManager : MonoBehaviour
+{
+    void Start()
+    {
+    
+    }
+
+    void Update()
+    {
+    
+    }
+}

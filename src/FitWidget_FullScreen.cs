@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class FitWidget_FullScreen : MonoBehaviour {
+
+    public UIWidget mUIWidget;
+
+    void Awake()
+    {
+        if (mUIWidget == null)
+        {
+            mUIWidget = GetComponent<UIWidget>();
+        }
+
+        float ratio = ((float)Screen.width) / (0.6f * Screen.height);
+        mUIWidget.width = (int)(mUIWidget.width * ratio);
+    }
+
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class MotivateTipLabel : MonoBehaviour{
+	public TweenAlpha ta;
+	public TweenPosition tp;
+	public TweenScale ts;
+	
+	public string[] motivateTipUISpriteName;
+	public UISprite mUISprite;
+
+	public void ResetTween(){
+		ts.enabled = true;
+		ta.enabled = true;
+		tp.enabled = true;
+		
+		ts.ResetToBeginning();
+		ta.ResetToBeginning();
+		tp.ResetToBeginning();
+		
+		ts.PlayForward();
+		ta.PlayForward();
+		tp.PlayForward();
+	}
+	
+	public void PlayEnd(){
+		if(PoolManager.Pools.ContainsKey("Pool_UI")){
+			PoolManager.Pools["Pool_UI"].Despawn(transform);
+		}
+	}
+	
+	void OnDisable(){
+		PlayEnd();
+	}
+
+	public void Init(int index){
+		mUISprite.spriteName = motivateTipUISpriteName[index];
+		mUISprite.MakePixelPerfect();
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ScoreController : MonoBehaviour {
+	
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

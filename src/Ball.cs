@@ -196,7 +196,7 @@ public class Ball : MSingleton<Ball> {
         if (key != null) {
           key.PlayEffect ();
         }
-        if (GameController.CurrGameType == GameType.LevelMode) {
+        if (GameController.CurrGameType == GameType.Story) {
           FlurryManager.RecordFlurry (FlurryManager.Event_Level.Level_Fail, PlayerPrefsManger.CURRLEVEL.ToString ());
         }
         isCheckPassPlatform = false;

@@ -110,7 +110,7 @@ public class RateController : MSingleton<RateController> {
     }
     CheckLoadTime ();
     if ((PlayerPrefsManger.CURRLEVEL > 5 && isMeetDownLoadTimeCondition) || 
-      isMeetPlayTimeCondition || ((GameController.CurrGameType == GameType.LevelMode && 
+      isMeetPlayTimeCondition || ((GameController.CurrGameType == GameType.Story && 
       UIFrame.UIManager.Instance.GetCurrScore () >= scoreCondition) ||
       PlayerPrefsManger.BESTSCORE_STORY >= scoreCondition)) {
       showTimes ++;

@@ -23,6 +23,21 @@ public class RotateMusicNoteController : MSingleton<RotateMusicNoteController> {
 		}
 	}
 	
+	// 在小球身后的圆柱上显示一个音符，15秒后回收
+	public void ShowNote()
+	{
+		Transform cylinder = MSingleton<PlatformManager>.Instance.GetNoteParentCylinder();
+		if (cylinder == null)
+		{
+			return;
+		}
+		Transform note = MSingleton<PoolController>.Instance.SpawnItem("PoolManager/Note/note", "Pool_Note");
+		note.SetParent(cylinder, true);
+		note.position = new Vector3(0f, Ball.Instance.transform.position.y, -offset);
+		noteList.Add(note);
+		StartCoroutine("DespawnCurrNote", note);
+	}
+	
 	/**********************私有***********************/
 	IEnumerator DespawnCurrNote(Transform noteTrans)
 	{

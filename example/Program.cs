@@ -104,6 +104,15 @@ public static class Program
             if (skin.gameObject.activeSelf)
                 Console.WriteLine("  ball: " + skin.name + " " + skin.GetComponent<Renderer>().material.name + (Scene.BallModel.gameObject.activeInHierarchy ? "" : " (burst)") + " at height " + ball.position.y.ToString("F1", CultureInfo.InvariantCulture));
         Console.WriteLine("  platform under ball: " + PlatformRow(ball.position));
+        if (PlatformManager.GetCurrPlatform() != null)
+            Console.WriteLine("  platform: " + PlatformManager.GetCurrPlatform().name);
+        List<float> heights = new List<float>();
+        Transform tower = PlatformManager.Instance.transform;
+        for (int i = 0; i < tower.childCount; i++)
+            if (tower.GetChild(i).gameObject.activeSelf)
+                heights.Add(-tower.GetChild(i).localPosition.y);
+        heights.Sort();
+        Console.WriteLine("  tower: platforms at " + string.Join(" ", heights.ConvertAll(h => (-h).ToString("F0", CultureInfo.InvariantCulture))));
 
         List<string> effects = new List<string>();
         foreach (string effect in Prefabs.Effects)
@@ -130,8 +139,9 @@ public static class Program
         if (slider != null)
             Console.WriteLine("  " + window + " slider " + go.name + ": " + slider.value.ToString("F2", CultureInfo.InvariantCulture));
         UISprite sprite = go.GetComponent<UISprite>();
-        if (sprite != null && go.name.EndsWith("Btn"))
-            Console.WriteLine("  " + window + " button " + go.name + " [" + sprite.spriteName + "]");
+        Collider button = go.GetComponent<Collider>();
+        if (button != null && window != "Top" && go.name != "BgMask")
+            Console.WriteLine("  " + window + " button " + go.name + (sprite != null ? " [" + sprite.spriteName + "]" : "") + (button.enabled ? "" : " (off)"));
         if (sprite != null && go.name == "Process")
             Console.WriteLine("  " + window + " progress: " + sprite.fillAmount.ToString("F2", CultureInfo.InvariantCulture));
     }
@@ -149,28 +159,37 @@ public static class Program
     }
 
     /// <summary>
-    /// What lies under the ball on the platform it is over, then round the ring: each run of the same
-    /// kind by the swipe that brings it under the ball, gaps with the swipe to their middle.
+    /// What lies under the ball on the platform it is over, then round the ring every ten degrees: each
+    /// run of the same kind with the swipe that brings its middle under the ball.
     /// </summary>
     static string PlatformRow(Vector3 ball)
     {
         Transform platform = PlatformManager.GetCurrPlatform();
         if (platform == null || !platform.gameObject.activeInHierarchy)
             return "none";
+        string[] kinds = new string[36];
+        for (int i = 0; i < kinds.Length; i++)
+            kinds[i] = KindAt(platform, Quaternion.Euler(0f, i * 10 - 170, 0f) * ball);
+        int start = 0;
+        while (start < kinds.Length - 1 && kinds[start] == kinds[(start + kinds.Length - 1) % kinds.Length])
+            start++;
         StringBuilder row = new StringBuilder(KindAt(platform, ball) + " | round:");
-        string kind = null;
-        int from = 0;
-        for (int d = -170; d <= 190; d += 10)
+        for (int first = start; first < start + kinds.Length; )
         {
-            string next = d <= 180 ? KindAt(platform, Quaternion.Euler(0f, d, 0f) * ball) : null;
-            if (next == kind)
-                continue;
-            if (kind != null)
-                row.Append(" " + kind + " " + from + ".." + (d - 10) + (kind == "gap" ? " (drag " + (from + d - 10) / 2 + ")" : "") + ",");
-            kind = next;
-            from = d;
+            int last = first;
+            while (last + 1 < start + kinds.Length && kinds[(last + 1) % kinds.Length] == kinds[first % kinds.Length])
+                last++;
+            row.Append(" " + kinds[first % kinds.Length] + " " + Angle(first * 10) + ".." + Angle(last * 10) + " (drag " + Angle((first + last) * 5) + "),");
+            first = last + 1;
         }
         return row.ToString().TrimEnd(',');
+    }
+
+    /// <summary>Ten degrees times the sample's index, from -170, kept within -180..180.</summary>
+    static int Angle(int fromFirst)
+    {
+        int a = (fromFirst - 170) % 360;
+        return a > 180 ? a - 360 : a <= -180 ? a + 360 : a;
     }
 
     static string KindAt(Transform platform, Vector3 point)

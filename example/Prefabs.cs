@@ -10,8 +10,8 @@ public static class Prefabs
     public const float Radius = 9.7f;
     public const int Segments = 12;
 
-    /// <summary>The names of the effect prefabs, so the screen can tell which are showing.</summary>
-    public static readonly string[] Effects = { "BreakEffect", "SuperBreakEffect", "DropEffect", "PlatformEffect", "DeadEffect", "ShockEffect", "GoalEffect" };
+    /// <summary>The names of the effect prefabs and the music note, so the screen can tell which are showing.</summary>
+    public static readonly string[] Effects = { "BreakEffect", "SuperBreakEffect", "DropEffect", "PlatformEffect", "DeadEffect", "ShockEffect", "GoalEffect", "note" };
 
     public static void Register()
     {

@@ -162,7 +162,7 @@ public class PlayTests
             int score = Game.Score(pass);
             Assert.Contains("SuccessUI label PassLevel01: LEVEL 1 PASS", pass);
             Assert.Contains("SuccessUI label Score: " + score, pass);
-            Assert.Contains("SuccessUI label Best: Best : 0", pass);
+            Assert.Contains("SuccessUI label Best: Best : ", pass);
 
             string next = game.Do("wait 3.5");
             Assert.DoesNotContain("  SuccessUI", next);

@@ -245,7 +245,7 @@ public static class Scene
         toast.uiLabelArr = new[] { toastText };
         toast.taArr = new[] { Tween<TweenAlpha>(toastText.gameObject, 1f) };
         toast.tsArr = new[] { Tween<TweenScale>(toastText.gameObject, 0.3f) };
-        UILabel newBest = Label(toast.transform, "NewBest", "New Best");
+        UILabel newBest = Label(top.transform, "NewBest", "New Best");
         toast.newBestUIWidget = newBest;
         newBest.alpha = 0f;
         toast.newBestTA = Tween<TweenAlpha>(newBest.gameObject, 2f);

@@ -47,10 +47,10 @@ public class PlayTests
         {
             string landed = game.Do("wait 1.1");
             Assert.Contains("sound: piano_01", landed);
-            Assert.Contains("effects: DropEffect x1, PlatformEffect x1", landed);
+            Assert.Contains("effects: DropEffect x1, PlatformEffect x1, note x1", landed);
 
             string bounced = game.Do("wait 0.35");
-            Assert.Contains("effects: DropEffect x1\n", bounced);
+            Assert.Contains("effects: DropEffect x1, note x1\n", bounced);
             Assert.True(float.Parse(Regex.Match(bounced, @"at height ([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture) > 6f);
 
             string song = game.Do("wait 3");

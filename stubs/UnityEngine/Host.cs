@@ -99,15 +99,16 @@ namespace UnityEngine
                 return;
             foreach (GameObject go in objects.ToArray())
                 if (go.activeInHierarchy)
-                    WakeObject(go);
+                    WakeObject(go, false);
         }
 
-        static void WakeObject(GameObject go)
+        /// <summary>Awake and OnEnable for scripts not yet awake; on an activation, OnEnable for the others too.</summary>
+        static void WakeObject(GameObject go, bool activated)
         {
             foreach (Component c in go.components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb == null || mb.destroyed || !go.activeInHierarchy)
+                if (mb == null || mb.destroyed || !go.activeInHierarchy || (mb.awoken && !activated))
                     continue;
                 if (!mb.awoken)
                 {
@@ -166,7 +167,7 @@ namespace UnityEngine
                 if (!wasActive)
                 {
                     if (o.activeInHierarchy)
-                        WakeObject(o);
+                        WakeObject(o, true);
                     continue;
                 }
                 if (o.activeInHierarchy)

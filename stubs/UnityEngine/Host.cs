@@ -416,8 +416,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves the bodies that are not kinematic under gravity and drag, then calls OnTriggerEnter on
-        /// both objects once each time a sphere on a body starts to touch an enabled box.
+        /// Moves the bodies that are not kinematic under gravity and drag, in steps short enough not to
+        /// pass through a box, and calls OnTriggerEnter on both objects once each time a sphere on a
+        /// body starts to touch an enabled box.
         /// </summary>
         static void Simulate()
         {
@@ -429,35 +430,32 @@ namespace UnityEngine
                 if (rb.useGravity)
                     rb.velocity += Physics.gravity * dt;
                 rb.velocity *= Mathf.Clamp01(1f - rb.drag * dt);
-                rb.transform.position += rb.velocity * dt;
-            }
-
-            HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
-            List<KeyValuePair<Collider, Collider>> entered = new List<KeyValuePair<Collider, Collider>>();
-            foreach (Collider c in colliders)
-            {
-                SphereCollider sphere = c as SphereCollider;
-                if (sphere == null || !Touchable(sphere) || sphere.GetComponent<Rigidbody>() == null)
-                    continue;
-                foreach (Collider other in colliders)
+                int steps = Math.Max(1, (int)Math.Ceiling(rb.velocity.magnitude * dt / 0.25f));
+                for (int i = 0; i < steps && !rb.destroyed; i++)
                 {
-                    BoxCollider box = other as BoxCollider;
-                    if (box == null || !Touchable(box) || !Overlap(sphere, box))
-                        continue;
-                    KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(sphere, box);
-                    now.Add(pair);
-                    if (!contacts.Contains(pair))
-                        entered.Add(pair);
+                    rb.transform.position += rb.velocity * dt / steps;
+                    Touch(rb);
                 }
             }
-            contacts.Clear();
-            contacts.UnionWith(now);
+        }
 
-            foreach (KeyValuePair<Collider, Collider> pair in entered)
-            {
-                SendTrigger(pair.Key, pair.Value);
-                SendTrigger(pair.Value, pair.Key);
-            }
+        static void Touch(Rigidbody rb)
+        {
+            foreach (SphereCollider sphere in rb.GetComponents<SphereCollider>())
+                foreach (Collider other in colliders.ToArray())
+                {
+                    BoxCollider box = other as BoxCollider;
+                    if (box == null)
+                        continue;
+                    KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(sphere, box);
+                    if (!Touchable(sphere) || !Touchable(box) || !Overlap(sphere, box))
+                        contacts.Remove(pair);
+                    else if (contacts.Add(pair))
+                    {
+                        SendTrigger(sphere, box);
+                        SendTrigger(box, sphere);
+                    }
+                }
         }
 
         static bool Touchable(Collider c)

@@ -1,5 +1,6 @@
 /// <summary>
-/// A stage of the endless tower: the platforms it streams before the next stage takes over.
+/// A stage of platforms: how many of each kind, the drop before each kind and the range of the turn
+/// between platforms. The endless tower streams one stage after another.
 /// </summary>
 public class StageEndless
 {

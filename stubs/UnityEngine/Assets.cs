@@ -249,19 +249,7 @@ namespace UnityEngine
 
         public void SetFloat(string property, float value) { floats[property] = value; }
 
-        public float GetFloat(string property)
-        {
-            float f;
-            return floats.TryGetValue(property, out f) ? f : 0f;
-        }
-
         public void SetTexture(string property, Texture texture) { textures[property] = texture; }
-
-        public Texture GetTexture(string property)
-        {
-            Texture t;
-            return textures.TryGetValue(property, out t) ? t : null;
-        }
 
         public void SetVector(string property, Vector4 vector) { vectors[property] = vector; }
 

@@ -38,8 +38,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
 
         public override int GetHashCode() { return base.GetHashCode(); }
-
-        public override string ToString() { return name; }
     }
 
     public sealed class GameObject : Object
@@ -51,7 +49,6 @@ namespace UnityEngine
         readonly Transform trans;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -121,7 +118,7 @@ namespace UnityEngine
 
         static void Collect<T>(Transform t, bool includeInactive, List<T> list)
         {
-            if (!includeInactive && !t.gameObject.activeInHierarchy && !t.gameObject.isAsset)
+            if (!includeInactive && !t.gameObject.activeInHierarchy)
                 return;
             list.AddRange(t.gameObject.GetComponents<T>());
             for (int i = 0; i < t.childCount; i++)
@@ -155,12 +152,6 @@ namespace UnityEngine
         {
             get { return owner.name; }
             set { owner.name = value; }
-        }
-
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
         }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
@@ -295,7 +286,6 @@ namespace UnityEngine
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {

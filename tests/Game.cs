@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -124,8 +123,6 @@ public sealed class Game : IDisposable
     {
         try
         {
-            System.IO.Directory.CreateDirectory("/tmp/gamelogs");
-            System.IO.File.WriteAllText("/tmp/gamelogs/" + new StackTrace().GetFrame(1).GetMethod().Name + ".log", Log.ToString());
             if (!process.HasExited)
                 process.Kill();
             Directory.Delete(Folder, true);

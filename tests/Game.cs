@@ -67,6 +67,8 @@ public sealed class Game : IDisposable
             output.AppendLine(l);
         } while (!l.StartsWith("  colours:"));
         Log.Append(output);
+        if (output.ToString().Contains("exception: "))
+            throw new InvalidOperationException("a script threw:\n" + output);
         return output.ToString();
     }
 

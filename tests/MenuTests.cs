@@ -56,12 +56,12 @@ public class MenuTests
             string off = game.Do("click GameUI ClickSoundOnOffBtn", false) + game.Do("wait 2");
             Assert.Contains("GameUI button SoundBtn [shengYin_02]", off);
             Assert.Contains("event: UI_A Button_Clicks=Sound_Off", off);
-            Assert.DoesNotContain("sound: piano", off);
+            Assert.Contains("sound: piano_01 (volume 0)", off);
             Assert.Contains("float PlayerPrefs_VolumeEffect 0", game.SavedFile());
 
             string on = game.Do("click GameUI ClickSoundOnOffBtn", false) + game.Do("wait 2");
             Assert.Contains("GameUI button SoundBtn [shengYin_01]", on);
-            Assert.Contains("sound: piano", on);
+            Assert.Contains("sound: piano_05\n", on);
             Assert.Contains("float PlayerPrefs_VolumeEffect 1", game.SavedFile());
         }
     }

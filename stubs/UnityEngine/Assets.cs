@@ -411,7 +411,7 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    /// <summary>Play writes the clip's name on stdout when the volume is above 0; the clip is done at once.</summary>
+    /// <summary>Play writes the clip's name on stdout, and "(volume 0)" when muted; the clip is done at once.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -423,8 +423,8 @@ namespace UnityEngine
 
         public void Play()
         {
-            if (clip != null && volume > 0f)
-                Console.WriteLine("sound: " + clip.name);
+            if (clip != null)
+                Console.WriteLine("sound: " + clip.name + (volume > 0f ? "" : " (volume 0)"));
         }
 
         public void Stop() { }

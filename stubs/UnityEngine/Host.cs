@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<Object> toDestroy = new List<Object>();
-        static readonly HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
+        static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static int deferred;
         static int assetDepth;
@@ -447,7 +447,7 @@ namespace UnityEngine
                     BoxCollider box = other as BoxCollider;
                     if (box == null)
                         continue;
-                    KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(sphere, box);
+                    (Collider, Collider) pair = (sphere, box);
                     if (!Touchable(sphere) || !Touchable(box) || !Overlap(sphere, box))
                         contacts.Remove(pair);
                     else if (contacts.Add(pair))

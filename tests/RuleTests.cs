@@ -6,13 +6,21 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Gives the in-process tests a fresh current folder, where PlayerPrefs.txt is written.</summary>
-public class SavedFolder
+public class SavedFolder : IDisposable
 {
+    readonly string home = Directory.GetCurrentDirectory();
+    readonly string folder = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N"));
+
     public SavedFolder()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         Directory.SetCurrentDirectory(folder);
+    }
+
+    public void Dispose()
+    {
+        Directory.SetCurrentDirectory(home);
+        Directory.Delete(folder, true);
     }
 }
 

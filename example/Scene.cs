@@ -67,6 +67,7 @@ public static class Scene
         StaveController staves = new GameObject("StaveController").AddComponent<StaveController>();
         staves.mat = Mat("stave_note");
         staves.beMat = Mat("stave_note_lit");
+        staves.isShowStaveNote = true;
         new GameObject("RotateMusicNoteController").AddComponent<RotateMusicNoteController>();
 
         SoundController sound = new GameObject("SoundController").AddComponent<SoundController>();

@@ -18,6 +18,8 @@ public sealed class Game : IDisposable
 
     public readonly string Folder;
     public readonly StringBuilder Log = new StringBuilder();
+    public int Passes;
+    public int Deaths;
 
     /// <summary>prefs are lines of the saved file, "type key value", written before the game starts.</summary>
     public Game(int seed, params string[] prefs)
@@ -67,6 +69,8 @@ public sealed class Game : IDisposable
             output.AppendLine(l);
         } while (!l.StartsWith("  colours:"));
         Log.Append(output);
+        Passes += Count(output.ToString(), "sound: Break_Break");
+        Deaths += Count(output.ToString(), "sound: Dead");
         if (output.ToString().Contains("exception: "))
             throw new InvalidOperationException("a script threw:\n" + output);
         return output.ToString();
@@ -83,30 +87,38 @@ public sealed class Game : IDisposable
 
     public static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
 
-    /// <summary>Turns the tower so the nearest run of that kind comes under the ball (the middle of a gap).</summary>
-    public string Steer(string kind)
+    /// <summary>
+    /// Turns the tower so the nearest run of the first of the kinds the platform has comes under the
+    /// ball (the middle of a run), or waits while that kind is under it already.
+    /// </summary>
+    public string Steer(params string[] kinds)
     {
         string screen = Screen();
-        if (UnderBall(screen) == kind)
-            return Do("wait 0.05");
-        Match best = null;
-        foreach (Match m in Regex.Matches(screen, @" " + kind + @" -?\d+\.\.-?\d+ \(drag (-?\d+)\)"))
-            if (best == null || Math.Abs(Drag(m)) < Math.Abs(Drag(best)))
-                best = m;
-        return best == null ? Do("wait 0.05") : Do("drag " + Drag(best));
+        foreach (string kind in kinds)
+        {
+            if (UnderBall(screen) == kind)
+                return Do("wait 0.05");
+            Match best = null;
+            foreach (Match m in Regex.Matches(screen, @" " + kind + @" -?\d+\.\.-?\d+ \(drag (-?\d+)\)"))
+                if (best == null || Math.Abs(Drag(m)) < Math.Abs(Drag(best)))
+                    best = m;
+            if (best != null)
+                return Do("drag " + Drag(best));
+        }
+        return Do("wait 0.05");
     }
 
     static int Drag(Match m) { return int.Parse(m.Groups[1].Value); }
 
-    /// <summary>Steers through gaps until the log holds that many more passes (or the game stops).</summary>
+    /// <summary>Steers through gaps until the ball has passed that many more platforms (or the game stops).</summary>
     public string Pass(int count)
     {
-        int goal = Count(Log.ToString(), "sound: Break_Break") + count;
+        int goal = Passes + count;
         string screen = "";
-        for (int i = 0; i < 400 && Count(Log.ToString(), "sound: Break_Break") < goal; i++)
+        for (int i = 0; i < 400 && Passes < goal; i++)
         {
             screen = Steer("gap");
-            if (screen.Contains("DeadUI") || screen.Contains("SuccessUI"))
+            if (screen.Contains("  DeadUI") || screen.Contains("  SuccessUI"))
                 break;
         }
         return screen;
@@ -115,9 +127,9 @@ public sealed class Game : IDisposable
     /// <summary>Steers the ball down to a fail key and waits for the dead window's buttons.</summary>
     public string Fail()
     {
-        int goal = Count(Log.ToString(), "sound: Dead") + 1;
-        for (int i = 0; i < 400 && Count(Log.ToString(), "sound: Dead") < goal; i++)
-            Steer(Screen().Contains(" fail ") ? "fail" : "gap");
+        int goal = Deaths + 1;
+        for (int i = 0; i < 400 && Deaths < goal; i++)
+            Steer("fail", "gap");
         return Do("wait 2.6");
     }
 

@@ -110,9 +110,10 @@ public static class Program
         Transform tower = PlatformManager.Instance.transform;
         for (int i = 0; i < tower.childCount; i++)
             if (tower.GetChild(i).gameObject.activeSelf)
-                heights.Add(-tower.GetChild(i).localPosition.y);
+                heights.Add(tower.GetChild(i).localPosition.y);
         heights.Sort();
-        Console.WriteLine("  tower: platforms at " + string.Join(" ", heights.ConvertAll(h => (-h).ToString("F0", CultureInfo.InvariantCulture))));
+        heights.Reverse();
+        Console.WriteLine("  tower: platforms at " + string.Join(" ", heights.ConvertAll(h => h.ToString("F0", CultureInfo.InvariantCulture))));
 
         List<string> effects = new List<string>();
         foreach (string effect in Prefabs.Effects)

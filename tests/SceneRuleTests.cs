@@ -60,7 +60,7 @@ public class SceneRuleTests
             Assert.Contains("tower: platforms at 0 -15 -30 -45 -60 -75 ", game.Screen());
             game.Pass(4);
             string dead = game.Fail();
-            int passes = Game.Count(game.Log.ToString(), "sound: Break_Break") + Game.Count(game.Log.ToString(), "sound: Break_Crush");
+            int passes = game.Passes + Game.Count(game.Log.ToString(), "sound: Break_Crush");
             Assert.Contains("DeadUI progress: " + (Math.Max(0, passes - 2) / 8f).ToString("F2", CultureInfo.InvariantCulture), dead);
         }
     }

@@ -9,7 +9,7 @@ using UnityEngine;
 /// The host's part: loads the scene, runs frames and turns typed lines into touches and taps.
 ///   wait SECONDS          run the game for that long
 ///   drag PIXELS           swipe the tower (a positive swipe goes right; one pixel turns it one degree)
-///   click OBJECT HANDLER  tap a button whose On Click entry calls HANDLER on OBJECT (NAME:N for the Nth of that name)
+///   click NAME[:N]        tap the Nth object of that name that the screen shows
 ///   screen                what the screen shows
 ///   quit
 /// An optional first argument seeds the random generator.
@@ -39,12 +39,12 @@ public static class Program
                 Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
             else if (words[0] == "drag" && words.Length == 2)
                 Drag(float.Parse(words[1], CultureInfo.InvariantCulture));
-            else if (words[0] == "click" && words.Length == 3)
-                Click(words[1], words[2]);
+            else if (words[0] == "click" && words.Length == 2)
+                Click(words[1]);
             else if (words[0] == "screen")
                 Show();
             else
-                Console.WriteLine("commands: wait SECONDS | drag PIXELS | click OBJECT HANDLER | screen | quit");
+                Console.WriteLine("commands: wait SECONDS | drag PIXELS | click NAME[:N] | screen | quit");
         }
     }
 
@@ -73,24 +73,50 @@ public static class Program
         target.SendMessage("OnPress", false);
     }
 
-    static void Click(string name, string handler)
+    /// <summary>
+    /// Sends OnClick to the Nth object of that name that shows, as the UI camera does, while its collider
+    /// is on and no window that stands later in the scene is open over it with its mask.
+    /// </summary>
+    static void Click(string name)
     {
         string[] parts = name.Split(':');
         int nth = parts.Length > 1 ? int.Parse(parts[1]) : 1;
         List<GameObject> found = Host.FindAll(parts[0]);
         if (found.Count < nth)
         {
-            Console.WriteLine("click: no " + name + " on the screen");
+            Console.WriteLine("click: " + name + " is not on the screen");
             return;
         }
         GameObject go = found[nth - 1];
         Collider collider = go.GetComponent<Collider>();
-        if (collider != null && !collider.enabled)
+        if (collider == null || !collider.enabled || Covered(go.transform))
         {
             Console.WriteLine("click: " + name + " does not respond");
             return;
         }
-        go.SendMessage(handler);
+        go.SendMessage("OnClick");
+    }
+
+    static bool Covered(Transform button)
+    {
+        bool later = false;
+        foreach (BaseUI window in MSingleton<UIManager>.Instance.GetComponentsInChildren<BaseUI>(true))
+        {
+            if (later && window.gameObject.activeInHierarchy && window.bgMask.activeInHierarchy)
+                return true;
+            later = later || window == WindowOf(button);
+        }
+        return false;
+    }
+
+    /// <summary>The window that holds t, or null for the top of the UI.</summary>
+    static BaseUI WindowOf(Transform t)
+    {
+        BaseUI window = null;
+        for (; t != null; t = t.parent)
+            if (t.GetComponent<BaseUI>() != null)
+                window = t.GetComponent<BaseUI>();
+        return window;
     }
 
     static void Show()
@@ -128,10 +154,7 @@ public static class Program
 
     static void ShowWidget(GameObject go)
     {
-        string window = "Top";
-        for (Transform t = go.transform; t != null; t = t.parent)
-            if (t.GetComponent<BaseUI>() != null)
-                window = t.name;
+        string window = WindowOf(go.transform) != null ? WindowOf(go.transform).name : "Top";
 
         UILabel label = go.GetComponent<UILabel>();
         if (label != null && label.enabled && label.text.Length > 0 && Alpha(go.transform) > 0.01f)

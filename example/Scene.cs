@@ -297,13 +297,12 @@ public static class Scene
         ui.nextLevelLabel = Label(ui.levelDataObj.transform, "NextLevel", "");
         ui.bestScoreTittle = Child(t, "BestScoreTittle");
         ui.currScoreTittle = Child(t, "CurrScoreTittle");
-        ui.soundHoldBtn = Button(t, "SoundBtn", "shengYin_01");
+        ui.soundHoldBtn = Button(t, "SoundBtn", "shengYin_01", ui.ClickSoundOnOffBtn);
         ui.soundBtn = ui.soundHoldBtn.GetComponent<UISprite>();
-        ui.noAdsBtn = Button(t, "NoAdsBtn", "noAds");
-        ui.ballBtn = Button(t, "BallBtn", "ball");
-        ui.changeTypeBtn = Button(t, "ChangeTypeBtn", "button_01");
+        ui.noAdsBtn = Button(t, "NoAdsBtn", "noAds", ui.NoAdsBtn);
+        ui.ballBtn = Button(t, "BallBtn", "ball", ui.ClickBallBtn);
+        ui.changeTypeBtn = Button(t, "ChangeTypeBtn", "button_01", ui.ClickChangeType);
         Label(ui.changeTypeBtn.transform, "ChangeTypeLabel", "");
-        ui.changeTypeBtn.AddComponent<UIButton>();
         ui.changeTypeBtn.AddComponent<UIButtonScale>();
         ui.slideGuide = Child(t, "SlideGuide");
         Label(ui.slideGuide.transform, "SlideGuideLabel", "Slide to turn the tower");
@@ -347,10 +346,10 @@ public static class Scene
         ui.currScoreUILabel = Label(ui.centerUI.transform, "Score", "");
         ui.bestScoreUILabel = Label(ui.centerUI.transform, "Best", "");
         ui.stageUILabel = Label(ui.centerUI.transform, "Stage", "");
-        ui.ContinueBtn = Button(ui.centerUI.transform, "ContinueBtn", "continue");
+        ui.ContinueBtn = Button(ui.centerUI.transform, "ContinueBtn", "continue", ui.ClickReviveBtn);
         Label(ui.ContinueBtn.transform, "ContinueLabel", "Continue");
         ui.continueTimerSlider = Child(ui.ContinueBtn.transform, "ContinueTimer").AddComponent<UISlider>();
-        ui.restartBtn = Button(ui.centerUI.transform, "RestartBtn", "restart");
+        ui.restartBtn = Button(ui.centerUI.transform, "RestartBtn", "restart", ui.ClickRestartBtn);
         Label(ui.restartBtn.transform, "RestartLabel", "Restart");
         ui.downBg = Child(t, "DownBg");
         DeadUILevel level = Child(t, "Level").AddComponent<DeadUILevel>();
@@ -386,6 +385,7 @@ public static class Scene
         ui.uiScrollView = Child(ui.transform, "ScrollView").AddComponent<UIScrollView>();
         ui.uiGrid = Child(ui.uiScrollView.transform, "Grid").AddComponent<UIGrid>();
         ui.process = Label(ui.transform, "Process", "");
+        Button(ui.transform, "BackBtn", "back", ui.ClickHideBtn);
         return ui;
     }
 
@@ -395,7 +395,7 @@ public static class Scene
         ui.ballUISprite = Sprite(ui.transform, "Ball", "");
         ui.desc = Label(ui.transform, "Desc", "");
         ui.process = Label(ui.transform, "Process", "");
-        Label(Button(ui.transform, "OKBtn", "ok").transform, "OKLabel", "OK");
+        Label(Button(ui.transform, "OKBtn", "ok", ui.ClickOKBtn).transform, "OKLabel", "OK");
         return ui;
     }
 
@@ -405,8 +405,8 @@ public static class Scene
         ui.rateBg = Child(ui.transform, "RateBg");
         ui.rateBg.AddComponent<UIWidget>();
         Label(ui.rateBg.transform, "RateText", "Enjoying the game? Rate it!");
-        Label(Button(ui.rateBg.transform, "RateBtn", "rate").transform, "RateLabel", "Rate");
-        Label(Button(ui.rateBg.transform, "CloseBtn", "close").transform, "CloseLabel", "Later");
+        Label(Button(ui.rateBg.transform, "RateBtn", "rate", ui.ClickRateBtn).transform, "RateLabel", "Rate");
+        Label(Button(ui.rateBg.transform, "CloseBtn", "close", ui.ClickCloseBtn).transform, "CloseLabel", "Later");
         ui.showAnimaCurve = Curve(0f, 0f, 1f, 1f);
         ui.hideAnimaCurve = Curve(0f, 0f, 1f, 1f);
         ui.fitScale_Windows = ui.rateBg.AddComponent<FitScale_Windows>();
@@ -434,10 +434,12 @@ public static class Scene
         return sprite;
     }
 
-    static GameObject Button(Transform parent, string name, string spriteName)
+    /// <summary>A button with its On Click entry, as the inspector holds it.</summary>
+    static GameObject Button(Transform parent, string name, string spriteName, EventDelegate.Callback onClick)
     {
         UISprite sprite = Sprite(parent, name, spriteName);
         sprite.gameObject.AddComponent<BoxCollider>();
+        sprite.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(onClick));
         return sprite.gameObject;
     }
 

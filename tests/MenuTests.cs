@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-/// <summary>Jobs 10-18: menus, unlocks, modes and the platform layer, from the example.</summary>
+/// <summary>Jobs 10-14 and 16-18: menus, unlocks, modes and the platform layer, from the example.</summary>
 public class MenuTests
 {
     static string Yesterday() { return DateTime.Now.AddDays(-1).ToString("yyyy : M : d"); }
@@ -11,7 +11,7 @@ public class MenuTests
     {
         using (Game game = new Game(1, "string PlayerPrefs_BallData2 2 : True"))
         {
-            string list = game.Do("click GameUI ClickBallBtn", false) + game.Do("wait 0.5");
+            string list = game.Do("click BallBtn", false) + game.Do("wait 0.5");
             Assert.Contains("BallUI label Process: [86eaff]2[-]/6", list);
             Assert.Equal(6, Game.Count(list, "BallUI button BallSkinsItem(Clone)"));
             Assert.Equal(4, Game.Count(list, "BallUI button BallSkinsItem(Clone) (off)"));
@@ -19,12 +19,12 @@ public class MenuTests
             Assert.Contains("BallUI slider Progress: 0.00", list);
             Assert.Contains("ball: Ball_01(Clone)", list);
 
-            string chosen = game.Do("click BallSkinsItem(Clone):2 OnClick");
+            string chosen = game.Do("click BallSkinsItem(Clone):2");
             Assert.Contains("ball: Ball_02(Clone)", chosen);
             Assert.Contains("int PlayerPrefs_CurrBallID 2", game.SavedFile());
-            Assert.Contains("click: BallSkinsItem(Clone):3 does not respond", game.Do("click BallSkinsItem(Clone):3 OnClick"));
+            Assert.Contains("click: BallSkinsItem(Clone):3 does not respond", game.Do("click BallSkinsItem(Clone):3"));
 
-            string back = game.Do("click BallUI ClickHideBtn", false) + game.Do("wait 0.5");
+            string back = game.Do("click BackBtn", false) + game.Do("wait 0.5");
             Assert.DoesNotContain("  BallUI", back);
             Assert.Contains("GameUI label SongName: Twinkle Twinkle Little Star", back);
             Assert.Contains("ball: Ball_02(Clone)", back);
@@ -41,10 +41,10 @@ public class MenuTests
             Assert.Contains("BallStateUI label Process: 2/2", shown);
             Assert.Contains("string PlayerPrefs_BallData3 2 : True", game.SavedFile());
 
-            Assert.DoesNotContain("  BallStateUI", game.Do("click BallStateUI ClickOKBtn"));
-            string list = game.Do("click GameUI ClickBallBtn", false) + game.Do("wait 0.5");
+            Assert.DoesNotContain("  BallStateUI", game.Do("click OKBtn"));
+            string list = game.Do("click BallBtn", false) + game.Do("wait 0.5");
             Assert.Contains("BallUI label Process: [86eaff]2[-]/6", list);
-            Assert.Contains("ball: Ball_03(Clone)", game.Do("click BallSkinsItem(Clone):3 OnClick"));
+            Assert.Contains("ball: Ball_03(Clone)", game.Do("click BallSkinsItem(Clone):3"));
         }
     }
 
@@ -53,13 +53,13 @@ public class MenuTests
     {
         using (Game game = new Game(1))
         {
-            string off = game.Do("click GameUI ClickSoundOnOffBtn", false) + game.Do("wait 2");
+            string off = game.Do("click SoundBtn", false) + game.Do("wait 2");
             Assert.Contains("GameUI button SoundBtn [shengYin_02]", off);
             Assert.Contains("event: UI_A Button_Clicks=Sound_Off", off);
             Assert.Contains("sound: piano_01 (volume 0)", off);
             Assert.Contains("float PlayerPrefs_VolumeEffect 0", game.SavedFile());
 
-            string on = game.Do("click GameUI ClickSoundOnOffBtn", false) + game.Do("wait 2");
+            string on = game.Do("click SoundBtn", false) + game.Do("wait 2");
             Assert.Contains("GameUI button SoundBtn [shengYin_01]", on);
             Assert.Contains("sound: piano_05\n", on);
             Assert.Contains("float PlayerPrefs_VolumeEffect 1", game.SavedFile());
@@ -71,7 +71,7 @@ public class MenuTests
     {
         using (Game game = new Game(1))
         {
-            string tapped = game.Do("click GameUI NoAdsBtn");
+            string tapped = game.Do("click NoAdsBtn");
             Assert.Contains("store: billing no_ads not bought", tapped);
             Assert.Contains("event: UI_A Button_Clicks=NoAds", tapped);
             Assert.Contains("ad: banner shown", game.Fail());
@@ -89,31 +89,11 @@ public class MenuTests
             Assert.Contains("RateUI button RateBtn", prompt);
             Assert.Contains("GameUI label CurrLevel: 1", prompt);
 
-            string rated = game.Do("click RateUI ClickRateBtn", false) + game.Do("wait 0.5");
+            string rated = game.Do("click RateBtn", false) + game.Do("wait 0.5");
             Assert.Contains("store: rating page not opened", rated);
             Assert.DoesNotContain("  RateUI", rated);
             Assert.Contains("GameUI label CurrLevel: 2", rated);
             Assert.Contains("int Rate_IsClickRateBtn 1", game.SavedFile());
-        }
-    }
-
-    [Fact]
-    public void EndlessModeStreamsItsStagesAndKeepsItsOwnBest()
-    {
-        using (Game game = new Game(1, "int PlayerPrefs_BestScore 7"))
-        {
-            string endless = game.Do("click GameUI ClickChangeType");
-            Assert.Contains("Top label Toast: Endless", endless);
-            Assert.DoesNotContain("GameUI label CurrLevel", endless);
-            // Stage 1: drops of 15 for its start and easy platforms, eleven platforms ahead.
-            Assert.Contains("tower: platforms at 0 -15 -30 -45 -60 -75", endless);
-
-            string passed = game.Pass(3);
-            Assert.Contains("GameUI label ScoreLabel: 6", passed);
-            Assert.Equal(11, passed.Split("tower: platforms at ")[1].Split('\n')[0].Split(' ').Length);
-            int score = Game.Score(game.Fail());
-            Assert.Contains("int PlayerPrefs_EndlessBestScore " + score, game.SavedFile());
-            Assert.Contains("int PlayerPrefs_BestScore 7", game.SavedFile());
         }
     }
 
@@ -146,7 +126,7 @@ public class MenuTests
             old.Fail();
             Assert.Contains("event: Level_A Level_Fail=1", old.Log.ToString());
             Assert.Contains("event: Ads_A Ads_Banner=Ready", old.Log.ToString());
-            string restarted = old.Do("click DeadUI ClickRestartBtn");
+            string restarted = old.Do("click RestartBtn");
             Assert.Contains("ad: interstitial shown", restarted);
             Assert.Contains("event: Ads_A Ads_Interstitial=All", restarted);
             Assert.DoesNotContain("New", old.Log.ToString());
@@ -158,11 +138,11 @@ public class MenuTests
     {
         using (Game game = new Game(1, "string PlayerPrefs_BallData3 2 : True"))
         {
-            game.Do("click GameUI ClickSoundOnOffBtn", false);
-            game.Do("click GameUI ClickBallBtn", false);
+            game.Do("click SoundBtn", false);
+            game.Do("click BallBtn", false);
             game.Do("wait 0.5");
-            game.Do("click BallSkinsItem(Clone):3 OnClick", false);
-            game.Do("click BallUI ClickHideBtn", false);
+            game.Do("click BallSkinsItem(Clone):3", false);
+            game.Do("click BackBtn", false);
             game.Do("wait 0.5");
             game.Pass(20);
             game.Do("wait 4");

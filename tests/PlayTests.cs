@@ -122,7 +122,7 @@ public class PlayTests
         {
             game.Pass(2);
             int best = Game.Score(game.Fail());
-            string restarted = game.Do("click DeadUI ClickRestartBtn");
+            string restarted = game.Do("click RestartBtn");
             Assert.DoesNotContain("  DeadUI", restarted);
             Assert.Contains("GameUI label ScoreLabel: Best : " + best, restarted);
             Assert.Contains("tower: platforms at 0 -15 -30", restarted);
@@ -138,7 +138,7 @@ public class PlayTests
         {
             game.Pass(2);
             int score = Game.Score(game.Fail());
-            string revived = game.Do("click DeadUI ClickReviveBtn");
+            string revived = game.Do("click ContinueBtn");
             Assert.Contains("ad: rewarded video played", revived);
             Assert.DoesNotContain("  DeadUI", revived);
             Assert.Contains("GameUI label ScoreLabel: " + score, revived);
@@ -147,6 +147,10 @@ public class PlayTests
             string again = game.Fail();
             Assert.Contains("DeadUI button RestartBtn", again);
             Assert.DoesNotContain("ContinueBtn", again);
+            string tapped = game.Do("click ContinueBtn");
+            Assert.Contains("click: ContinueBtn is not on the screen", tapped);
+            Assert.DoesNotContain("ad: rewarded video", tapped);
+            Assert.Contains("  DeadUI label Score: " + Game.Score(again), tapped);
         }
     }
 

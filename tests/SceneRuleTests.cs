@@ -26,11 +26,11 @@ public class SceneRuleTests
             Assert.DoesNotContain("  RateUI", queued);
             Assert.Contains("  SuccessUI", queued);
 
-            string rate = game.Do("click BallStateUI ClickOKBtn");
+            string rate = game.Do("click OKBtn");
             Assert.DoesNotContain("  BallStateUI", rate);
             Assert.Contains("RateUI label RateText", rate);
 
-            string next = game.Do("click RateUI ClickCloseBtn", false) + game.Do("wait 0.5");
+            string next = game.Do("click CloseBtn", false) + game.Do("wait 0.5");
             Assert.DoesNotContain("  RateUI", next);
             Assert.DoesNotContain("  SuccessUI", next);
             Assert.Contains("GameUI label CurrLevel: 3", next);
@@ -87,7 +87,7 @@ public class SceneRuleTests
         {
             game.Pass(2);
             game.Fail();
-            game.Do("click DeadUI ClickReviveBtn");
+            game.Do("click ContinueBtn");
             game.Pass(30);
             Assert.Contains("GameUI label CurrLevel: 2", game.Do("wait 4"));
             Assert.Contains("DeadUI button ContinueBtn", game.Fail());
@@ -137,7 +137,7 @@ public class SceneRuleTests
             for (int i = 0; i < 3; i++)
             {
                 game.Fail();
-                shown[i] = Game.Count(game.Do("click DeadUI ClickRestartBtn"), "ad: interstitial shown");
+                shown[i] = Game.Count(game.Do("click RestartBtn"), "ad: interstitial shown");
             }
             Assert.Equal(new[] { 0, 0, 1 }, shown);
         }

@@ -1,5 +1,6 @@
 // Stand-in for the NGUI UI library: widgets, labels, sprites, sliders, grids, buttons, the UI camera's
 // touch id and NGUITools. They keep what the scripts set and draw nothing.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -76,9 +77,17 @@ public class UIScrollView : MonoBehaviour
     }
 }
 
+/// <summary>Runs its On Click entries when it is tapped.</summary>
 public class UIButton : MonoBehaviour
 {
     public string normalSprite;
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    void OnClick()
+    {
+        foreach (EventDelegate del in onClick)
+            del.Execute();
+    }
 }
 
 public class UIButtonScale : MonoBehaviour

@@ -315,7 +315,10 @@ public static class Scene
         score.numSprite = new UISprite[0];
         score.scoreLabel = Label(score.transform, "ScoreLabel", "");
         score.scoreTweenSca = Tween<TweenScale>(score.scoreLabel.gameObject, 0.2f);
+        score.scoreTweenSca.from = Vector3.one * 1.3f;
         score.scoreTweenPos = Tween<TweenPosition>(score.scoreLabel.gameObject, 0.2f);
+        score.scoreTweenPos.from = new Vector3(0f, -6f, 0f);
+        score.scoreTweenPos.to = new Vector3(0f, -11.36f, 0f);
         score.bestScoreEffect = Child(score.transform, "BestScoreEffect");
         score.bestScoreEffect.AddComponent<ParticleSystem>();
         score.scoreBg = Sprite(score.transform, "ScoreBg", "score_bg");

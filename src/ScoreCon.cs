@@ -37,6 +37,10 @@ public class ScoreCon : MonoBehaviour{
 	}
 
 	public void PlayAddScoreEffect(){
+    scoreTweenSca.ResetToBeginning();
+    scoreTweenSca.PlayForward();
+    scoreTweenPos.ResetToBeginning();
+    scoreTweenPos.PlayForward();
 	}
   
   public void StopPlay(){

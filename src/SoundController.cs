@@ -84,6 +84,14 @@ public class SoundController : MSingleton<SoundController> {
 	
 	public void PlayBg(SoundsType type)
 	{
+		if (audioSourceBg == null)
+		{
+			audioSourceBg = gameObject.AddComponent<AudioSource>();
+		}
+		audioSourceBg.clip = audioDic[type];
+		audioSourceBg.loop = true;
+		audioSourceBg.volume = volumeBg;
+		audioSourceBg.Play();
 	}
 	public void PlayEffect(SoundsType type, bool isLoop = false, float pitch = 1)
 	{

@@ -49,20 +49,24 @@ public class MenuTests
     }
 
     [Fact]
-    public void SoundTurnsOffAndOnWithItsIconAndIsSaved()
+    public void SavedSoundOffStartsTheBackgroundMutedAndTheButtonTurnsItOnAndOff()
     {
-        using (Game game = new Game(1))
+        using (Game game = new Game(1, "float PlayerPrefs_VolumeBg 0", "float PlayerPrefs_VolumeEffect 0"))
         {
-            string off = game.Do("click SoundBtn", false) + game.Do("wait 2");
-            Assert.Contains("GameUI button SoundBtn [shengYin_02]", off);
-            Assert.Contains("event: UI_A Button_Clicks=Sound_Off", off);
-            Assert.Contains("sound: piano_01 (volume 0)", off);
-            Assert.Contains("float PlayerPrefs_VolumeEffect 0", game.SavedFile());
+            string start = game.Screen();
+            Assert.Contains("sound: Bg_Wind (volume 0)", start);
+            Assert.Contains("GameUI button SoundBtn [shengYin_02]", start);
 
             string on = game.Do("click SoundBtn", false) + game.Do("wait 2");
             Assert.Contains("GameUI button SoundBtn [shengYin_01]", on);
-            Assert.Contains("sound: piano_05\n", on);
+            Assert.Contains("event: UI_A Button_Clicks=Sound_On", on);
+            Assert.Contains("sound: piano_01\n", on);
             Assert.Contains("float PlayerPrefs_VolumeEffect 1", game.SavedFile());
+
+            string off = game.Do("click SoundBtn", false) + game.Do("wait 2");
+            Assert.Contains("GameUI button SoundBtn [shengYin_02]", off);
+            Assert.Contains("sound: piano_05 (volume 0)", off);
+            Assert.Contains("float PlayerPrefs_VolumeBg 0", game.SavedFile());
         }
     }
 

@@ -20,6 +20,7 @@ public class PlayTests
             // Level 1 of group A: the first platform, then drops of 15, 15 and 15 (start and easy).
             Assert.Contains("tower: platforms at 0 -15 -30 -45 -60", screen);
             Assert.Contains("event: Level_A Level_Start=1", game.Log.ToString());
+            Assert.Contains("sound: Bg_Wind\n", game.Log.ToString());
         }
     }
 

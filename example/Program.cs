@@ -99,12 +99,13 @@ public static class Program
 
     static bool Covered(Transform button)
     {
+        BaseUI own = WindowOf(button);
         bool later = false;
         foreach (BaseUI window in MSingleton<UIManager>.Instance.GetComponentsInChildren<BaseUI>(true))
         {
             if (later && window.gameObject.activeInHierarchy && window.bgMask.activeInHierarchy)
                 return true;
-            later = later || window == WindowOf(button);
+            later = later || window == own;
         }
         return false;
     }
@@ -154,7 +155,8 @@ public static class Program
 
     static void ShowWidget(GameObject go)
     {
-        string window = WindowOf(go.transform) != null ? WindowOf(go.transform).name : "Top";
+        BaseUI ui = WindowOf(go.transform);
+        string window = ui != null ? ui.name : "Top";
 
         UILabel label = go.GetComponent<UILabel>();
         if (label != null && label.enabled && label.text.Length > 0 && Alpha(go.transform) > 0.01f)

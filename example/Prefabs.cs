@@ -125,6 +125,7 @@ public static class Prefabs
         entity.ballChangeColor.ps = go.AddComponent<ParticleSystem>();
         entity.ballChangeColor.oriColor = Color.white;
         entity.ballChangeColor.redColor = Color.red;
+        Scene.Child(go.transform, "SkinTrail_0" + id).AddComponent<TrailRenderer>();
         return go;
     }
 

@@ -127,9 +127,13 @@ public static class Program
             ShowWidget(go);
 
         Transform ball = Ball.Instance.transform;
+        string trails = "";
+        foreach (TrailRenderer trail in ball.GetComponentsInChildren<TrailRenderer>())
+            if (trail.transform.parent == ball)
+                trails += " with " + trail.name;
         foreach (BallEntity skin in Scene.BallModel.GetComponentsInChildren<BallEntity>(true))
             if (skin.gameObject.activeSelf)
-                Console.WriteLine("  ball: " + skin.name + " " + skin.GetComponent<Renderer>().material.name + (Scene.BallModel.gameObject.activeInHierarchy ? "" : " (burst)") + " at height " + ball.position.y.ToString("F1", CultureInfo.InvariantCulture));
+                Console.WriteLine("  ball: " + skin.name + " " + skin.GetComponent<Renderer>().material.name + trails + (Scene.BallModel.gameObject.activeInHierarchy ? "" : " (burst)") + " at height " + ball.position.y.ToString("F1", CultureInfo.InvariantCulture));
         Console.WriteLine("  platform under ball: " + PlatformRow(ball.position));
         if (PlatformManager.GetCurrPlatform() != null)
             Console.WriteLine("  platform: " + PlatformManager.GetCurrPlatform().name);

@@ -59,7 +59,9 @@ public class BallSelect : MonoBehaviour
         // Init runs before the new skin is activated at the end.
         currBallEntity.Init();
 
-        TrailRenderer newTrail = instance.GetComponentInChildren<TrailRenderer>();
+        // A cached skin is still hidden here, so its trail is looked for among inactive children too.
+        TrailRenderer[] newTrails = instance.GetComponentsInChildren<TrailRenderer>(true);
+        TrailRenderer newTrail = newTrails.Length > 0 ? newTrails[0] : null;
         if (newTrail != null)
         {
             // The trail moves under this object, which stays in place while skins are swapped.

@@ -200,6 +200,7 @@ public class GameUI : BaseUI
         Messenger.RemoveListener<int>("Messenger_ShowContinueTip", ShowContinueTip);
         Messenger.RemoveListener<int>("Messenger_ShowMotivateTip", ShowMotivateTip);
         Messenger.RemoveListener<string>("Messenger_ChangeMusic", ChangeMusic);
+        Messenger.RemoveListener("Messenger_TurnCylinder", TurnCylinder);
 
         scoreCon.HideBestScoreTip();
 

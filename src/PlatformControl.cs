@@ -66,7 +66,7 @@ public class PlatformControl : MonoBehaviour {
 	}
 
 	void OnPress (bool isPressed) {
-		Vector3 mousePos=Vector3.right*Input.mousePosition.x*(Screen.width/480f);
+		Vector3 mousePos=Vector3.right*Input.mousePosition.x;
 		if(Input.touchCount>0)
 			mousePos=Input.GetTouch(0).position;
 		float swipeDist=Mathf.Clamp(Mathf.Abs(mousePos.x-startPos.x),0,maxRotateSpeed);
@@ -87,6 +87,8 @@ public class PlatformControl : MonoBehaviour {
 			currentAngleSpeed=6*tmpSpeed;
 			startPos=mousePos;
 		}
+		else if(!isPressed && touchID==UICamera.currentTouchID)
+			onPressed=false;
 
 	}
 

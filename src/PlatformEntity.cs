@@ -43,7 +43,8 @@ public class PlatformEntity : MonoBehaviour {
 		if(GetComponent<PlatformRotate>()!=null)
 			platformRotateList.Add(GetComponent<PlatformRotate>());
 		for(int i=0;i<rotates.Length;i++)
-			platformRotateList.Add(rotates[i]);
+			if(!platformRotateList.Contains(rotates[i]))
+				platformRotateList.Add(rotates[i]);
 
 
 		for(int i=0;i<colliders.Length;i++)

@@ -375,7 +375,7 @@ public class PlatformManager : MSingleton<PlatformManager>
         {
             totalHeight = 15 * currStageStory.startCount + currStageStory.easyCount * 15 +
             currStageStory.middleCount * 17.5f +
-            18 * currStageStory.hardCount;
+            18 * currStageStory.hardCount + 18 * currStageStory.veryHardCount;
         }
 
         float offset = currPlatforms[0].transform.localPosition.y - totalHeight;
@@ -844,6 +844,23 @@ public class PlatformManager : MSingleton<PlatformManager>
                 currGo.transform.localRotation = Quaternion.Euler(Vector3.up * constructAngle);
                 currGo.transform.localScale = Vector3.one;
             }
+            else
+            {
+                constructAngle += Mathf.Sign(UnityEngine.Random.Range(-5, 5)) * UnityEngine.Random.Range(90, 180);
+                heightType = PlatformPath.CylinderHeightType.height18;
+                heightTypeNew = PlatformPath.CylinderHeightTypeNew.height180;
+                currentYOffset = currentYOffset - 18f;
+                currGo = MSingleton<PoolController>.Instance.SpawnItem(PlatformPath.GetVeryHardPath(), "Pool_Platform").gameObject;
+                currPlatforms.Add(currGo);
+
+                if (currGo.transform.parent != this.transform)
+                {
+                    currGo.transform.SetParent(this.transform, false);
+                }
+                currGo.transform.localPosition = Vector3.up * currentYOffset;
+                currGo.transform.localRotation = Quaternion.Euler(Vector3.up * constructAngle);
+                currGo.transform.localScale = Vector3.one;
+            }
         }
         else
         {
@@ -1146,10 +1163,10 @@ public class PlatformManager : MSingleton<PlatformManager>
             entity.pianoKeyArr[i].DestroyPlatform();
         }
 
-        platformRotateList = entity.platformRotateList;
-        for (int i = 0; i < platformRotateList.Count; i++)
+        platformRotateList.AddRange(entity.platformRotateList);
+        for (int i = 0; i < entity.platformRotateList.Count; i++)
         {
-            platformRotateList[i].StopRotate();
+            entity.platformRotateList[i].StopRotate();
         }
 
         platform.SetParent(null, true);
@@ -1214,11 +1231,11 @@ public class PlatformManager : MSingleton<PlatformManager>
             }
         }
         platform.transform.parent = this.transform;
-        for (int i = 0; i < platformRotateList.Count; i++)
+        for (int i = 0; i < entity.platformRotateList.Count; i++)
         {
-            platformRotateList[i].StartRotate();
+            entity.platformRotateList[i].StartRotate();
+            platformRotateList.Remove(entity.platformRotateList[i]);
         }
-        platformRotateList.Clear();
         DespawnDropEffect(platform);
         PoolManager.Pools["Pool_Platform"].Despawn(platform);
         if (destroyingPlatformList.Contains(platform))
@@ -1301,7 +1318,7 @@ public class PlatformManager : MSingleton<PlatformManager>
 
     private void UpdateBornPlatform(int continuousCount)
     {
-        if (cylindersQueue.Peek().position.y - platformsQueue.Peek().position.y >= cyclindersUpdateHeight)
+        if (cylindersQueue.Count > 0 && cylindersQueue.Peek().position.y - platformsQueue.Peek().position.y >= cyclindersUpdateHeight)
         {
             UpdateBornCylinderPlatform();
         }

@@ -22,7 +22,7 @@ public class PlatformRotate : MonoBehaviour
 
         fromAngle += fromAngle < 0 ? 360 : 0;
         toAngle += toAngle < 0 ? 360 : 0;
-        transform.localEulerAngles = transform.up * fromAngle;
+        transform.localEulerAngles = Vector3.up * fromAngle;
 
         isCW = UnityEngine.Random.Range(0, 2) == 0;
 
@@ -36,7 +36,7 @@ public class PlatformRotate : MonoBehaviour
 
         // Requires a parent transform.
         Debug.Log(angle + " " + transform.parent.name);
-        tr = TweenRotation.Begin(this.gameObject, angle / speedR, Quaternion.Euler(transform.up * fromAngle));
+        tr = TweenRotation.Begin(this.gameObject, angle / speedR, Quaternion.Euler(Vector3.up * fromAngle));
         tr.style = UITweener.Style.Loop;
         tr.animationCurve = MSingleton<PlatformManager>.Instance.platformRotateCurve;
         tr.from = Vector3.up * fromAngle;

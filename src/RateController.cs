@@ -49,7 +49,7 @@ public class RateController : MSingleton<RateController> {
     }
 
     showTimes = PlayerPrefs.GetInt (Rate_ShowTimes, 0);
-    if (showTimes > ShowTimes) {
+    if (showTimes >= ShowTimes) {
       isMeetShowTimesCondition = false;
     }
 
@@ -115,7 +115,7 @@ public class RateController : MSingleton<RateController> {
       PlayerPrefsManger.BESTSCORE_STORY >= scoreCondition)) {
       showTimes ++;
       PlayerPrefs.SetInt (Rate_ShowTimes, showTimes);
-      if (showTimes > ShowTimes) {
+      if (showTimes >= ShowTimes) {
         isMeetShowTimesCondition = false;
       }
       return true;

@@ -171,7 +171,7 @@ public class SceneColorController : MonoBehaviour {
 			}
 		}
 		
-		StopAllCoroutines();
+		StopCoroutine("BeOri");
 		isChange = true;
 		int currIndex = Mathf.Min(continuousCount, maxCount - 1);
 		if (isUseManyColor) 

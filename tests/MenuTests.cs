@@ -27,7 +27,13 @@ public class MenuTests
             string back = game.Do("click BackBtn", false) + game.Do("wait 0.5");
             Assert.DoesNotContain("  BallUI", back);
             Assert.Contains("GameUI label SongName: Twinkle Twinkle Little Star", back);
-            Assert.Contains("ball: Ball_02(Clone)", back);
+            Assert.Contains("ball: Ball_02(Clone) ball_02 (Instance) with SkinTrail_02 at", back);
+
+            // A skin chosen again takes its own trail back.
+            game.Do("click BallBtn", false);
+            game.Do("wait 0.5", false);
+            game.Do("click BallSkinsItem(Clone):1", false);
+            Assert.Contains("ball: Ball_02(Clone) ball_02 (Instance) with SkinTrail_02 at", game.Do("click BallSkinsItem(Clone):2"));
         }
     }
 
@@ -112,6 +118,11 @@ public class MenuTests
             // B's build: drops of 15 to the end of easy, then 17.5 and 18.
             Assert.Contains("tower: platforms at 0 -15 -30 -45 -60 -78 -95 -113", screen);
             Assert.Contains("event: Level_B Level_Start=1", game.Log.ToString());
+        }
+        // B's fourth level ends in very hard platforms.
+        using (Game game = new Game(1, "int ABTest_CurrType 1", "int PlayerPrefs_CurrLevel 4"))
+        {
+            Assert.Contains("SuccessUI", game.Pass(20));
         }
     }
 

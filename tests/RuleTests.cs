@@ -201,6 +201,17 @@ public class RuleTests
     }
 
     [Fact]
+    public void APlatformListsEachOfItsRotatorsOnce()
+    {
+        GameObject platform = new GameObject("RulesPlatform");
+        platform.AddComponent<PlatformRotate>();
+        GameObject part = new GameObject("RulesPart");
+        part.transform.SetParent(platform.transform);
+        part.AddComponent<PlatformRotate>();
+        Assert.Equal(2, platform.AddComponent<PlatformEntity>().platformRotateList.Count);
+    }
+
+    [Fact]
     public void BallsManagerKeepsProgressAndCompletesSkins()
     {
         PlayerPrefs.DeleteAll();

@@ -119,7 +119,7 @@ public class SceneRuleTests
             levels.Pass(40);
             Assert.Contains("RateUI label RateText", levels.Do("wait 4"));
         }
-        using (Game shown = new Game(1, "float Rate_PlayTime 18000", "int Rate_ShowTimes 3"))
+        using (Game shown = new Game(1, "float Rate_PlayTime 18000", "int Rate_ShowTimes 2"))
         {
             shown.Pass(20);
             string next = shown.Do("wait 4");

@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-/// <summary>Jobs 10-14 and 16-18: menus, unlocks, modes and the platform layer, from the example.</summary>
+/// <summary>Menus, unlocks, modes and the platform layer, from the example.</summary>
 public class MenuTests
 {
     static string Yesterday() { return DateTime.Now.AddDays(-1).ToString("yyyy : M : d"); }

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 1-9: a level played from the example, as a player plays it.</summary>
+/// <summary>A level played from the example, as a player plays it.</summary>
 public class PlayTests
 {
     [Fact]

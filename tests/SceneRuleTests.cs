@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, played through the example's scene.</summary>
+/// <summary>The rules that play and the menus rest on, played through the example's scene.</summary>
 public class SceneRuleTests
 {
     static string[] GoalLabels(Game game)

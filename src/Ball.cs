@@ -17,7 +17,7 @@ public class Ball : MSingleton<Ball> {
 
   public float startDrag = 1.5f, endDrag = 0.5f;
 
-  private int superContinousCount = 3;
+  private int superContinuousCount = 3;
 
   private bool setUpvelocity = false;
 
@@ -86,7 +86,7 @@ public class Ball : MSingleton<Ball> {
     Messenger.AddListener ("Messenger_Revive", Revive);
   }
 
-  private int Testttt (int[] arr) {
+  private int SumDistinctValuesOfAllSubarrays (int[] arr) {
     int total = 0;
     List<int> arrList = new List<int> ();
     for (int i = 0; i < arr.Length; i ++) {
@@ -133,7 +133,7 @@ public class Ball : MSingleton<Ball> {
         Messenger.Broadcast<int> ("Messenger_ShowMotivateTip", continuousCount);
       }
 
-      if (continuousCount >= superContinousCount) {
+      if (continuousCount >= superContinuousCount) {
         PlatformManager.Instance.HitPlatform (true);
         ParticleSystemController.Instance.ShowShockEffect (continuousCount);
         Messenger.Broadcast<int> ("Messenger_PassPlatform", continuousCount);
@@ -169,7 +169,7 @@ public class Ball : MSingleton<Ball> {
       if (continuousCount > 0) {
         Messenger.Broadcast<int> ("Messenger_ShowMotivateTip", continuousCount);
       }
-      if (continuousCount >= superContinousCount) {
+      if (continuousCount >= superContinuousCount) {
         PlatformManager.Instance.HitPlatform (true);
         ParticleSystemController.Instance.ShowShockEffect (continuousCount);
         Messenger.Broadcast<int> ("Messenger_PassPlatform", continuousCount);
@@ -247,7 +247,7 @@ public class Ball : MSingleton<Ball> {
       Messenger.Broadcast<int> ("Messenger_PassPlatform", continuousCount);
       Messenger.Broadcast<int> ("Messenger_ShowContinueTip", continuousCount);
       SoundController.Instance.PlayEffect (SoundsType.Break_Break);
-      AddContinousCount ();
+      AddContinuousCount ();
       if (faceDown != null) {
         faceMat.SetTexture ("_MainTex", faceDown);
       }
@@ -322,7 +322,7 @@ public class Ball : MSingleton<Ball> {
     continuousCount = 0;
   }
 
-  private void AddContinousCount () {
+  private void AddContinuousCount () {
     continuousCount ++;
   }
 

@@ -25,10 +25,10 @@ public class FitScaleWidget : MonoBehaviour
             widget = GetComponent<UIWidget>();
         }
 
-        float standarRatio = 800f / 480f;
+        float standardRatio = 800f / 480f;
         float currRatio = ((float)Screen.height) / (float)Screen.width;
 
-        if (standarRatio >= currRatio)
+        if (standardRatio >= currRatio)
         {
             float ratio = ((float)Screen.width) / (0.6f * Screen.height);
 

@@ -55,7 +55,7 @@ public class GameController : MonoBehaviour
     void Awake()
     {
         Messenger.AddListener("Messenger_StartGame", StartMessenger);
-        Messenger.AddListener("Messenger_Revive", SurviveMessegner);
+        Messenger.AddListener("Messenger_Revive", SurviveMessenger);
         Messenger.AddListener("Messenger_GameFail", SetInactive);
         Messenger.AddListener("Messenger_GameSuccess", Success);
         Messenger.AddListener<GameType>("Messenger_ChangeGameType", ChangeGameType);
@@ -104,7 +104,7 @@ public class GameController : MonoBehaviour
         isHasSurvive = false;
     }
 
-    void SurviveMessegner()
+    void SurviveMessenger()
     {
         isGameActive = true;
         isHasSurvive = true;

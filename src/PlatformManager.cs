@@ -71,7 +71,7 @@ public class PlatformManager : MSingleton<PlatformManager>
     private int currEndlessLevel = 1;
 
     //一次消灭多个平台，掉下落的方块动画的字典
-    private Dictionary<Transform, List<Transform>> platfromDropDic = new Dictionary<Transform, List<Transform>>(); 
+    private Dictionary<Transform, List<Transform>> platformDropDic = new Dictionary<Transform, List<Transform>>(); 
 
     //正在淡出的圆柱集合
     private List<CylinderEntity> ceList = new List<CylinderEntity>(); 
@@ -285,7 +285,7 @@ public class PlatformManager : MSingleton<PlatformManager>
         }
         destroyingPlatformList.Clear();
 
-        platfromDropDic.Clear();
+        platformDropDic.Clear();
 
         //启动平台的自转，重新注入运动字典里
         for (int i = 0; i < platformRotateList.Count; i++)
@@ -1480,14 +1480,14 @@ public class PlatformManager : MSingleton<PlatformManager>
     public void SpawnDropEffect(Transform dropEffectTrans)
     {
         Transform platformTrans = GetCurrPlatform();
-        if (!platfromDropDic.ContainsKey(platformTrans))
+        if (!platformDropDic.ContainsKey(platformTrans))
         {
-            platfromDropDic.Add(platformTrans, new List<Transform>());
+            platformDropDic.Add(platformTrans, new List<Transform>());
         }
 
-        if (!platfromDropDic[platformTrans].Contains(dropEffectTrans))
+        if (!platformDropDic[platformTrans].Contains(dropEffectTrans))
         {
-            platfromDropDic[platformTrans].Add(dropEffectTrans);
+            platformDropDic[platformTrans].Add(dropEffectTrans);
         }
 
         StartCoroutine("DespawnDropEffectCor", dropEffectTrans);
@@ -1498,11 +1498,11 @@ public class PlatformManager : MSingleton<PlatformManager>
     {
         yield return new WaitForSeconds(1.5f);
         Transform platformTrans = GetCurrPlatform();
-        if (platformTrans != null && platfromDropDic.ContainsKey(platformTrans)
-            && platfromDropDic[platformTrans].Contains(dropEffectTrans))
+        if (platformTrans != null && platformDropDic.ContainsKey(platformTrans)
+            && platformDropDic[platformTrans].Contains(dropEffectTrans))
         {
             PoolManager.Pools["Pool_Particle"].Despawn(dropEffectTrans, true);
-            platfromDropDic[platformTrans].Remove(dropEffectTrans);
+            platformDropDic[platformTrans].Remove(dropEffectTrans);
         }
     }
 
@@ -1512,13 +1512,13 @@ public class PlatformManager : MSingleton<PlatformManager>
     /// <param name="platformTrans">Platform trans.</param>
     private void DespawnDropEffect(Transform platformTrans)
     {
-        if (platfromDropDic.ContainsKey(platformTrans))
+        if (platformDropDic.ContainsKey(platformTrans))
         {
-            if (platfromDropDic[platformTrans].Count > 0)
+            if (platformDropDic[platformTrans].Count > 0)
             {
-                for (int i = platfromDropDic[platformTrans].Count - 1; i >= 0; i--)
+                for (int i = platformDropDic[platformTrans].Count - 1; i >= 0; i--)
                 {
-                    Transform tempDropEffectTrans = platfromDropDic[platformTrans][i];
+                    Transform tempDropEffectTrans = platformDropDic[platformTrans][i];
                     if (tempDropEffectTrans != null)
                     {
                         PoolManager.Pools["Pool_Particle"].Despawn(tempDropEffectTrans, true);
@@ -1526,7 +1526,7 @@ public class PlatformManager : MSingleton<PlatformManager>
                 }
             }
 
-            platfromDropDic.Remove(platformTrans);
+            platformDropDic.Remove(platformTrans);
         }
     }
     #endregion
@@ -1617,7 +1617,7 @@ public class PlatformManager : MSingleton<PlatformManager>
             return;
         }
 
-        Transform cylinerTrans = platformCylinderDic[platformTrans];
+        Transform cylinderTrans = platformCylinderDic[platformTrans];
         platformCylinderDic.Remove(platformTrans);
 
         if (isShowPiano)
@@ -1627,7 +1627,7 @@ public class PlatformManager : MSingleton<PlatformManager>
             musicBoxAnim.gameObject.SetActive(true);
         }
 
-        StartCoroutine("CylinderFadeAway", cylinerTrans);
+        StartCoroutine("CylinderFadeAway", cylinderTrans);
     }
 
     private IEnumerator CylinderFlyAway(Transform cylinderTrans)

@@ -112,11 +112,11 @@ public class PoolController : MSingleton<PoolController>
     /// <summary>
     /// Each prefab pool starts with one preloaded instance.
     /// </summary>
-    void InitialPoolHandler(string poolName, GameObject obj, int preloadAmout)
+    void InitialPoolHandler(string poolName, GameObject obj, int preloadAmount)
     {
         Transform transform = obj.transform;
         PrefabPool pool = new PrefabPool(transform);
-        pool.preloadAmount = preloadAmout;
+        pool.preloadAmount = preloadAmount;
         PoolManager.Pools[poolName].CreatePrefabPool(pool);
     }
 

@@ -94,7 +94,7 @@ public class SceneColorController : MonoBehaviour {
 		basketballCylinderGrowColor = pianoCylinderGrowColor;
 		
 		Messenger.AddListener<int>("Messenger_PassPlatform", Pass);
-		Messenger.AddListener("Messenger_BallHitCollider", HitCollier);
+		Messenger.AddListener("Messenger_BallHitCollider", HitCollider);
 		
 		// 初始化
 		basketballBgMat.SetColor("_MainColor", basketballBgOriColor);
@@ -190,7 +190,7 @@ public class SceneColorController : MonoBehaviour {
 	}
 	
 	/** 私有：碰撞到collier */
-	void HitCollier()
+	void HitCollider()
 	{
 		if (isChange)
 		{

@@ -28,12 +28,12 @@ public class ScoreCon : MonoBehaviour{
 
 	string preStr = string.Empty;
 	
-	public void ShowScore(int beseScore){
+	public void ShowScore(int score){
 		for(int i = 0;i<numSprite.Length;i++){
 			NGUITools.SetActive(numSprite[i].gameObject,false);
 		}
 		
-		scoreLabel.text = preStr + beseScore.ToString();
+		scoreLabel.text = preStr + score.ToString();
 	}
 
 	public void PlayAddScoreEffect(){

@@ -72,12 +72,12 @@ public class SoundController : MSingleton<SoundController> {
 	
 	private void InitAudioClipDic()
 	{
-		List<AudioClip> abc = new List<AudioClip>();
-		abc.Add(Resources.Load("Sounds/Bg/b_night") as AudioClip);
+		List<AudioClip> bgClips = new List<AudioClip>();
+		bgClips.Add(Resources.Load("Sounds/Bg/b_night") as AudioClip);
 
-		for (int i = 0; i < abc.Count; i++)
+		for (int i = 0; i < bgClips.Count; i++)
 		{
-			audioDic.Add((SoundsType)i, abc[i]);
+			audioDic.Add((SoundsType)i, bgClips[i]);
 		}
 	}
 	

@@ -154,7 +154,7 @@ public class StaveController : MSingleton<StaveController> {
 		targetIndex=Mathf.Max(0,targetIndex);
 
 		Transform target=staveEntities[targetIndex].notes[targetPos];
-		target.name="fffffff";
+		target.name="LightNote";
 
 		StartCoroutine("ChangeNoteColor",target.renderer);
 	}

@@ -14,7 +14,7 @@ public class StaveEntity : MonoBehaviour {
 		}
 
 		int index=FindNearest(notesAngleY,0,13,200);
-		notes[index].name="ssssssssssssss";
+		notes[index].name="ForwardNote";
 		return index;
 	}
 

@@ -253,23 +253,23 @@ public class SoundController : MSingleton<SoundController> {
 		}
 	}
 	
-	public void AdjustBg(float process)
+	public void AdjustBg(float volume)
 	{
 		if (audioSourceBg) 
 		{
-			audioSourceBg.volume = process;
+			audioSourceBg.volume = volume;
 		}
-		volumeBg = process;
+		volumeBg = volume;
 		PlayerPrefs.SetFloat("PlayerPrefs_VolumeBg", volumeBg);
 	}
 	
-	public void AdjustEffect(float process)
+	public void AdjustEffect(float volume)
 	{
 		for (int i = 0; i < audioSourceEffectList.Count; i++)
 		{
-			audioSourceEffectList[i].volume = process;
+			audioSourceEffectList[i].volume = volume;
 		}
-		volumeEffect = process;
+		volumeEffect = volume;
 		PlayerPrefs.SetFloat("PlayerPrefs_VolumeEffect", volumeEffect);
 	}
 	

@@ -28,7 +28,7 @@ public class BallSkinItem : MonoBehaviour{
 		new Color((float)246 / 255, (float)127 / 255, 0),
 		new Color(0, (float)165 / 255, (float)237 / 255),
 		new Color((float)12 / 255, (float)167 / 255, 0),
-		new Color((float)0, (float)165 / 255, (float)237 / 255),
+		new Color(0, (float)165 / 255, (float)237 / 255),
 	};
 	private int id;
 	private bool isSelect;
@@ -54,7 +54,7 @@ public class BallSkinItem : MonoBehaviour{
 		
 		NGUITools.SetActive(processSlider.gameObject, !isGet);
 		if (!isGet) {
-			processSlider.value = (float)bd.process / (float)bs.value;
+			processSlider.value = (float)bd.process / bs.value;
 		}
 
 		string[] tmpStr = bs.desc.Split(sep);

@@ -73,7 +73,6 @@ public class BallsManager : MonoBehaviour
         {
             int id = conditionBallIDDic[condition][i];
             BallData ballData = PlayerPrefsManger.GetBallData(id);
-            int oldProcess = ballData.process;
             int value = DataManager.GetBallSkinByID(id).value;
 
             // For most conditions count is an absolute progress value. For LoginDay it is added to
@@ -87,11 +86,10 @@ public class BallsManager : MonoBehaviour
             if (myProcess <= ballData.process || ballData.isCompleted)
                 continue;
                 
-            int newProcess = myProcess;
-            ballData.process = newProcess;
+            ballData.process = myProcess;
             // Completed stores value as the progress. With value 10 and count 12, prefs hold 10
             // while the broadcast carries 12.
-            if (newProcess >= value)
+            if (myProcess >= value)
             {
                 Completed(id);
                 ballData.isCompleted = true;

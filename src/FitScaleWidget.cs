@@ -26,11 +26,11 @@ public class FitScaleWidget : MonoBehaviour
         }
 
         float standardRatio = 800f / 480f;
-        float currRatio = ((float)Screen.height) / (float)Screen.width;
+        float currRatio = (float)Screen.height / Screen.width;
 
         if (standardRatio >= currRatio)
         {
-            float ratio = ((float)Screen.width) / (0.6f * Screen.height);
+            float ratio = Screen.width / (0.6f * Screen.height);
 
             widget.width = (int)(widget.width * ratio);
         }

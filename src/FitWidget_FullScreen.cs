@@ -11,7 +11,7 @@ public class FitWidget_FullScreen : MonoBehaviour {
             mUIWidget = GetComponent<UIWidget>();
         }
 
-        float ratio = ((float)Screen.width) / (0.6f * Screen.height);
+        float ratio = Screen.width / (0.6f * Screen.height);
         mUIWidget.width = (int)(mUIWidget.width * ratio);
     }
 

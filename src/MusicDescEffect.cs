@@ -51,7 +51,6 @@ public class MusicDescEffect : MSingleton<MusicDescEffect> {
 				
 	Vector3 PointV2ToV3(Vector2 v2, float z){
 		Vector3 viewPortV3 = new Vector3(v2.x/Screen.width,v2.y/Screen.height, z);
-		Vector3 worldV3 = effectCamera.ViewportToWorldPoint(new Vector3(viewPortV3.x,viewPortV3.y,viewPortV3.z));
-		return worldV3;
+		return effectCamera.ViewportToWorldPoint(viewPortV3);
 	}
 }

@@ -378,8 +378,7 @@ public class PlatformManager : MSingleton<PlatformManager>
             18 * currStageStory.hardCount + 18 * currStageStory.veryHardCount;
         }
 
-        float offset = currPlatforms[0].transform.localPosition.y - totalHeight;
-        float y = offset;
+        float y = currPlatforms[0].transform.localPosition.y - totalHeight;
         int postCount = (int)(totalHeight / cylinderHeight) + 2 + 5;
         for (int i = 0; i < postCount + 2; i++)
         {
@@ -1119,8 +1118,6 @@ public class PlatformManager : MSingleton<PlatformManager>
 
         Collider[] _meshColliders = null;
         List<Transform> _parts = null;
-        TweenRotation[] _rotate = null;
-        TweenPosition _tp = null;
 
         PlatformEntity entity = platform.GetComponent<PlatformEntity>();
         if (entity == null)
@@ -1156,8 +1153,6 @@ public class PlatformManager : MSingleton<PlatformManager>
         {
             platformPartOriRot.Add(item.Key, item.Value);
         }
-        _tp = entity.tps;
-
         for (int i = 0; i < entity.pianoKeyArr.Length; i++)
         {
             entity.pianoKeyArr[i].DestroyPlatform();
@@ -1171,7 +1166,6 @@ public class PlatformManager : MSingleton<PlatformManager>
 
         platform.SetParent(null, true);
         float time = 0;
-        float speed = 1;
 
         Vector3 oriPos = platform.position;
         float[] gravityArr = new float[_parts.Count];
@@ -1190,7 +1184,6 @@ public class PlatformManager : MSingleton<PlatformManager>
         while (time < 1.5f)
         {
             time = time + Time.deltaTime;
-            speed += Time.deltaTime * -130;
 
             platform.position = oriPos;
             for (int i = 0; i < _parts.Count; i++)

@@ -114,8 +114,7 @@ public class PoolController : MSingleton<PoolController>
     /// </summary>
     void InitialPoolHandler(string poolName, GameObject obj, int preloadAmount)
     {
-        Transform transform = obj.transform;
-        PrefabPool pool = new PrefabPool(transform);
+        PrefabPool pool = new PrefabPool(obj.transform);
         pool.preloadAmount = preloadAmount;
         PoolManager.Pools[poolName].CreatePrefabPool(pool);
     }

@@ -165,11 +165,11 @@ public static class Prefabs
         GameObject go = new GameObject();
         StaveEntity stave = go.AddComponent<StaveEntity>();
         stave.notes = new Transform[14];
-        for (int i = 0; i < 14; i++)
+        for (int i = 0; i < stave.notes.Length; i++)
         {
             GameObject note = Scene.Child(go.transform, "note_" + i);
             note.AddComponent<MeshRenderer>().sharedMaterial = Scene.Mat("stave_note");
-            note.transform.localRotation = Quaternion.Euler(0f, i * 360f / 14f, 0f);
+            note.transform.localRotation = Quaternion.Euler(0f, i * 360f / stave.notes.Length, 0f);
             stave.notes[i] = note.transform;
         }
         return go;

@@ -57,7 +57,7 @@ public static class Program
     /// <summary>Presses on the touch area, moves thirty pixels a frame and lets go where it stopped.</summary>
     static void Drag(float pixels)
     {
-        GameObject target = Scene.Touch.gameObject;
+        GameObject target = Scene.TouchArea.gameObject;
         UICamera.currentTouchID = -1;
         Input.mousePosition = new Vector3(mouseX, 400f, 0f);
         target.SendMessage("OnPress", true);

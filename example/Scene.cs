@@ -11,7 +11,7 @@ public static class Scene
 {
     static readonly Dictionary<string, Material> materials = new Dictionary<string, Material>();
 
-    public static PlatformControl Touch;
+    public static PlatformControl TouchArea;
     public static Transform BallModel;
     public static Material TrailMaterial;
     public static Material BackgroundMaterial;
@@ -111,7 +111,7 @@ public static class Scene
         GameObject circle = new GameObject("RotateCircle");
         GameObject go = Child(circle.transform, "Ball");
         go.tag = "Ball";
-        go.transform.localPosition = new Vector3(0f, 50f, -9.7f);
+        go.transform.localPosition = new Vector3(0f, 50f, -Prefabs.Radius);
         go.AddComponent<Rigidbody>();
         go.AddComponent<SphereCollider>().radius = 0.5f;
         go.AddComponent<BallPhysics>();
@@ -122,7 +122,7 @@ public static class Scene
         ball.mainCamera = GameObject.Find("Main Camera").GetComponent<Camera>();
         ball.ballCamera = GameObject.Find("BallCamera").GetComponent<Camera>();
         ball.dropEffectOffsetY = 0.8f;
-        ball.dropEffectPosZ = -9.7f;
+        ball.dropEffectPosZ = -Prefabs.Radius;
 
         GameObject model = Child(go.transform, "BallModel");
         ball.ballEntity = model;
@@ -204,7 +204,7 @@ public static class Scene
         colours.bglights = new float[] { 1, 1, 1, 1, 1, 1 };
         colours.musicBeNote = Mat("music_be_note");
         colours.musicBeNoteMainTextures = new Texture[6];
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < colours.musicBeNoteMainTextures.Length; i++)
             colours.musicBeNoteMainTextures[i] = Tex("music_be_note_" + i);
         colours.musicBoxPlatform = Mat("music_box_platform");
         colours.musicBoxPlatformColors = Colours(0.4f);
@@ -217,7 +217,7 @@ public static class Scene
         colours.musicDescColors = Colours(1f);
         colours.bp = ballParticle;
         colours.speed01objs = new GameObject[6];
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < colours.speed01objs.Length; i++)
             colours.speed01objs[i] = Child(ballParticle.transform, "Fire_" + i);
     }
 
@@ -232,7 +232,7 @@ public static class Scene
         touch.maxRotateSpeed = 100f;
         touch.minSwipeDistX = 0f;
         touch.rotateSpeed = 480f;
-        Touch = touch;
+        TouchArea = touch;
 
         BlackMaskTransit mask = Child(root.transform, "BlackMaskTransit").AddComponent<BlackMaskTransit>();
         mask.blackMask = Sprite(mask.transform, "BlackMask", "black");

@@ -4,11 +4,11 @@ public class FitScale_Windows : MonoBehaviour
 {
     void Start()
     {
-        float dpi_w = Screen.width;
-        float dpi_h = Screen.height;
-        if (dpi_w / dpi_h < 0.6f)
+        float screenWidth = Screen.width;
+        float screenHeight = Screen.height;
+        if (screenWidth / screenHeight < 0.6f)
         {
-            float ratio = 800 / (dpi_h / dpi_w) / 480f;
+            float ratio = 800 / (screenHeight / screenWidth) / 480f;
 
             transform.localScale = Vector3.one * ratio;
         }
@@ -16,11 +16,11 @@ public class FitScale_Windows : MonoBehaviour
 
     public float GetRatio()
     {
-        float dpi_w = Screen.width;
-        float dpi_h = Screen.height;
-        if (dpi_w / dpi_h < 0.6f)
+        float screenWidth = Screen.width;
+        float screenHeight = Screen.height;
+        if (screenWidth / screenHeight < 0.6f)
         {
-            float ratio = 800 / (dpi_h / dpi_w) / 480f;
+            float ratio = 800 / (screenHeight / screenWidth) / 480f;
 
             return ratio;
         }

@@ -137,8 +137,8 @@ public class StaveController : MSingleton<StaveController> {
 
 	void FindLightNote(){
 		StaveEntity lastStaveEntity=staveEntities[staveEntities.Count-1];
-		int targetPos=lastStaveEntity.FindForward();
-		float posY=lastStaveEntity.notes[targetPos].position.y;
+		int noteIndex=lastStaveEntity.FindForward();
+		float posY=lastStaveEntity.notes[noteIndex].position.y;
 
 		float targetY=PlatformManager.GetCurrPlatformPos().y+currPlatformOffset;
 		float overY=targetY-posY;
@@ -153,7 +153,7 @@ public class StaveController : MSingleton<StaveController> {
 		int targetIndex=Mathf.Min(staveEntities.Count-1-forwardCount,staveEntities.Count-1);
 		targetIndex=Mathf.Max(0,targetIndex);
 
-		Transform target=staveEntities[targetIndex].notes[targetPos];
+		Transform target=staveEntities[targetIndex].notes[noteIndex];
 		target.name="LightNote";
 
 		StartCoroutine("ChangeNoteColor",target.renderer);
